@@ -68,8 +68,8 @@ public class BattleController : MonoBehaviour
     private float chargetime1;
     private float dryness1;
     /// <summary>
-    /// Static so it survives the scene load and ResultController can read it; it is not reset here,
-    /// so an earlier value is kept when neither branch in winnerCheck sets it.
+    /// Static so it survives the scene load and ResultController can read it; winnerCheck sets it
+    /// whenever a match ends.
     /// </summary>
     public static string winner = "";//ResultControllerへパス
     private float LR;//出現するアイテムボックスの左右(左は0)
@@ -85,6 +85,7 @@ public class BattleController : MonoBehaviour
     {
 
         material1.SetFloat("_Sat", 0.8f);
+        material2.SetFloat("_Sat", 0.8f);
         Player1.transform.position = new Vector2(-4.53f, -1.23f);
         Player2.transform.position = new Vector2(4.53f, -1.23f);
         Player1.SetActive(true); 
@@ -180,7 +181,6 @@ public class BattleController : MonoBehaviour
                 is1Charge = true;
                 anim1.SetBool("charge", true);
             }
-            // Player 1's charge caps at 5 s, while player 2's caps at 15 s.
             if(chargetime1 < 5.0f){
                 chargetime1 += Time.deltaTime;
             }else{
@@ -290,12 +290,10 @@ public class BattleController : MonoBehaviour
                 is2Charge = true;
                 anim2.SetBool("charge", true);
             }   
-            // Player 2 can charge up to 15 s, which gives a shove of up to 37500 units, three
-            // times player 1's maximum.
-            if(chargetime2 < 15.0f){
+            if(chargetime2 < 5.0f){
                 chargetime2 += Time.deltaTime;
             }else{
-                chargetime2 = 15.0f;
+                chargetime2 = 5.0f;
             }
             anim2.SetBool("charge", true);
         }
@@ -518,10 +516,9 @@ public class BattleController : MonoBehaviour
         rb2.isKinematic = false;
         }
 
-        // Dryness 2000 is shown as 100%. The "#.##" format shows an empty string for zero, so only
-        // "%" appears.
-        drypower1.text = (dryness1 / 20).ToString("#.##") + "%";
-        drypower2.text = (dryness2 / 20).ToString("#.##") + "%";
+        // Dryness 2000 is shown as 100%, with up to two decimals.
+        drypower1.text = (dryness1 / 20).ToString("0.##") + "%";
+        drypower2.text = (dryness2 / 20).ToString("0.##") + "%";
     }
 
     private void timerCheck()
@@ -549,8 +546,7 @@ public class BattleController : MonoBehaviour
         if(timer >= 240 || dryness1 >= 2000.0f || dryness2 >= 2000.0f)
         {
             gameStarted = false;
-            // On an exact tie below 2000, for example at timeout, no branch matches and winner
-            // keeps its previous value.
+            // Equal dryness, whatever its value, is a draw.
             if (dryness1 > dryness2)
             {
                 winner = "Player1";
@@ -559,7 +555,7 @@ public class BattleController : MonoBehaviour
             {
                 winner = "Player2";
             }
-            else if (dryness1 >= 2000.0f && dryness2 >= 2000.0f)
+            else
             {
                 winner = "Draw";
             }

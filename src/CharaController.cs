@@ -11,7 +11,8 @@ public class CharaController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-            
+        P1CharaBox = 0;
+        P2CharaBox = 0;
     }
 
     // Update is called once per frame
@@ -22,8 +23,8 @@ public class CharaController : MonoBehaviour
         P1light1 = GameObject.Find("P1Light1"); 
         P2light1 = GameObject.Find("P2Light1");
 
-        // The static choices persist across scenes, so coming back here keeps the old picks and
-        // starts the 3 s countdown to battle at once.
+        // The static choices persist across scenes so that the result screen can read them; Start
+        // clears them whenever the select screen opens.
         if(P1CharaBox == 0)
         {
             P1light1.GetComponent<Renderer>().material.color = Color.gray;

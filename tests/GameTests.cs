@@ -72,14 +72,20 @@ public class GameTests
         Assert.Equal("SelectScene", Engine.sceneName);
         Play("20");
         Assert.Equal("BattleScene", Engine.sceneName);
+
+        Play("click toMainMenu", "click toCharaSelect", "160");
+        Assert.Equal("SelectScene", Engine.sceneName);
+        Assert.Equal((0, 0), (CharaController.P1CharaBox, CharaController.P2CharaBox));
     }
 
     [Fact]
     public void CountdownThenDashAndNoMoveBefore()
     {
         New();
+        Game.material2.SetFloat("_Sat", 2f);
         Play("click toBattleScene", "1");
         Assert.Equal("3", Text("Countdown"));
+        Assert.Equal((0.8f, 0.8f), (Game.material1.GetFloat("_Sat"), Game.material2.GetFloat("_Sat")));
         Play("50 D LeftArrow");
         Assert.Equal("2", Text("Countdown"));
         Play("99 D LeftArrow");
@@ -121,8 +127,8 @@ public class GameTests
 
         Play("200 D", "50 G", "1", "1");
         Assert.Equal(5.53f, At("Player2_Turtle").x, 1);
-        Play("50 Comma", "1", "1");
-        Assert.Equal(2.47f, At("Player1_Turtle").x, 1);
+        Play("400 Comma", "1", "1");
+        Assert.Equal(-1.53f, At("Player1_Turtle").x, 1);
     }
 
     [Fact]
@@ -170,6 +176,7 @@ public class GameTests
     public void TurtlesDryOnTheRockAndSoakInTheWater()
     {
         Battle();
+        Assert.Equal("0.04%", Text("DryPower1"));
         Play("50");
         var early = Dryness("DryPower1");
         var saturation = Game.material1.GetFloat("_Sat");
@@ -205,5 +212,11 @@ public class GameTests
             Assert.Equal(winner, Get<SpriteRenderer>("Winner").sprite.name);
             Assert.Equal(loser, Get<SpriteRenderer>("Loser").sprite.name);
         }
+
+        New();
+        BattleController.winner = "Player1";
+        Play("click toBattleScene", "151", "70 A RightArrow", "12000");
+        Assert.Equal("ResultScene", Engine.sceneName);
+        Assert.Equal("引き分け！", Text("Announce"));
     }
 }
