@@ -118,7 +118,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> doomed = new List<GameObject>();
         /// <summary>Builds the objects of the scene with the given name; set by the host.</summary>
         public static Action<string> build;
-        public static string sceneName, pending;
+        public static string sceneName;
+        internal static string pending;
         public static bool quit;
 
         /// <summary>Takes an object out of the scene, as a prefab asset.</summary>
