@@ -129,6 +129,10 @@ namespace UnityEngine
             return prefab;
         }
 
+        /// <summary>The components of type T on the active objects of the scene.</summary>
+        internal static IEnumerable<T> Active<T>() where T : Component =>
+            scene.Where(g => g.active).Select(g => g.GetComponent<T>()).Where(c => c != null);
+
         public static void Load(string name)
         {
             scene.ForEach(g => g.destroyed = true);

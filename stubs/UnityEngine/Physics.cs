@@ -2,7 +2,6 @@
 // falling body that overlaps a collider with no Rigidbody2D (the ground) is set on its top.
 // Colliders are boxes of |localScale| round their object's position, rotation ignored.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -31,7 +30,7 @@ namespace UnityEngine
             transform.position += new Vector3(velocity.x * dt, velocity.y * dt);
             var body = gameObject.GetComponent<Collider2D>();
             if (velocity.y >= 0 || body == null) return;
-            foreach (var ground in Collider2D.Active().Where(c => c.gameObject.GetComponent<Rigidbody2D>() == null && c.Overlaps(body)))
+            foreach (var ground in Engine.Active<Collider2D>().Where(c => c.gameObject.GetComponent<Rigidbody2D>() == null && c.Overlaps(body)))
             {
                 transform.position.y = ground.transform.position.y + ground.Half.y + body.Half.y;
                 velocity.y = 0;
@@ -48,14 +47,11 @@ namespace UnityEngine
             && Math.Abs(transform.position.y - other.transform.position.y) <= Half.y + other.Half.y;
 
         public bool IsTouching(Collider2D collider) => Overlaps(collider);
-
-        internal static IEnumerable<Collider2D> Active() =>
-            Engine.scene.Where(g => g.active).Select(g => g.GetComponent<Collider2D>()).Where(c => c != null);
     }
 
     public static class Physics2D
     {
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Collider2D.Active().Where(c =>
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Engine.Active<Collider2D>().Where(c =>
         {
             float dx = Math.Max(Math.Abs(point.x - c.transform.position.x) - c.Half.x, 0);
             float dy = Math.Max(Math.Abs(point.y - c.transform.position.y) - c.Half.y, 0);
@@ -64,7 +60,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            foreach (var body in Engine.scene.Where(g => g.active).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null && !b.isKinematic).ToArray())
+            foreach (var body in Engine.Active<Rigidbody2D>().Where(b => !b.isKinematic).ToArray())
                 body.Step(Time.deltaTime);
         }
     }
