@@ -25,8 +25,8 @@ public class BattleController : MonoBehaviour
     private float facing1 = -1f;//右向きなら-1、左向きなら1
     private float facing2 = 1f;
     /// <summary>
-    /// Same value as the 3.9 offset in the dryness formula, so the drying rate is zero exactly at
-    /// the water surface.
+    /// The dryness formula measures height from here, so the drying rate is zero exactly at the
+    /// water surface.
     /// </summary>
     private float waterLevel = -3.9f;
     public bool is1InWater;
@@ -369,7 +369,7 @@ public class BattleController : MonoBehaviour
                 is1InWater = false;
                 rb1.gravityScale = gravity;
                 //乾燥値の増減の計算
-                float a = Mathf.Sin((player1pos.y + 3.9f) / (3.5f));
+                float a = Mathf.Sin((player1pos.y - waterLevel) / (3.5f));
                     // Dryness can go past 2000 by one step before it is clamped; winnerCheck ends
                     // the match once it reaches 2000.
                     if(dryness1 < 2000.0f)
@@ -418,8 +418,8 @@ public class BattleController : MonoBehaviour
             else
             {
                 is2InWater = false;
-                rb2.gravityScale = 1f;
-                float a = Mathf.Sin((player2pos.y + 3.9f) / (3.5f));
+                rb2.gravityScale = gravity;
+                float a = Mathf.Sin((player2pos.y - waterLevel) / (3.5f));
                 if (dryness2 < 2000.0f)
                 {
                     dryness2 += a * 1.12f;
