@@ -369,12 +369,12 @@ public class BattleController : MonoBehaviour
                 is1InWater = false;
                 rb1.gravityScale = gravity;
                 //乾燥値の増減の計算
-                float a = Mathf.Sin((player1pos.y - waterLevel) / (3.5f));
+                float dryingRate = Mathf.Sin((player1pos.y - waterLevel) / (3.5f));
                     // Dryness can go past 2000 by one step before it is clamped; winnerCheck ends
                     // the match once it reaches 2000.
                     if(dryness1 < 2000.0f)
                     {
-                        dryness1 += a * 1.12f;
+                        dryness1 += dryingRate * 1.12f;
                     }
                     else
                     {
@@ -419,10 +419,10 @@ public class BattleController : MonoBehaviour
             {
                 is2InWater = false;
                 rb2.gravityScale = gravity;
-                float a = Mathf.Sin((player2pos.y - waterLevel) / (3.5f));
+                float dryingRate = Mathf.Sin((player2pos.y - waterLevel) / (3.5f));
                 if (dryness2 < 2000.0f)
                 {
-                    dryness2 += a * 1.12f;
+                    dryness2 += dryingRate * 1.12f;
                 }
                 else
                 {
