@@ -199,13 +199,11 @@ public class BattleController : MonoBehaviour
             {
         
                 facing = 1;
-                Vector3 point1 = Player1.transform.position + Player1.transform.right * 1.7f;
             }
             else if (Player1.transform.localScale.x > 0f)
             {
                 //プレイヤーが左向きならアイテムを左に出現させる
                 facing = -1;
-                Vector3 point1 = Player1.transform.position + Player1.transform.right * -1.7f;
             }
 
             switch (IBC1.itemTaken)
@@ -308,13 +306,11 @@ public class BattleController : MonoBehaviour
             {
 
                 facing = 1;
-                Vector3 point1 = Player2.transform.position + Player2.transform.right * 1.7f;
             }
             else if (Player2.transform.localScale.x > 0f)
             {
                 //プレイヤーが左向きならアイテムを左に出現させる
                 facing = -1;
-                Vector3 point1 = Player2.transform.position + Player2.transform.right * -1.7f;
             }
 
 
